@@ -31,6 +31,10 @@ public class ARPlaneChooser : ARBase {
 	float minPlaneDimension;
 
 	public static System.Action ARPlaneAdded;
+	public static event System.Action<Vector3> ARPlaneSelected;
+
+	Vector2 cursorPosition;
+	Vector3 plainOriginalScale;
 
 	public static ARPlaneChooser Instance;
 

@@ -4,6 +4,7 @@ public partial class Booster : MonoBehaviour, IPooledObject
 {
     public GameObject tutorialTextPrefab;
     private GameObject tutorialTextClone;
+    public Vector3 tutorialTextOffset;
 
     /// <summary>
     /// A pooled booster may still be parented to a cube from its last use, so it is detached on

@@ -6,6 +6,7 @@ public partial class CheckPoint : MonoBehaviour {
     public Animator _animator;
     public Cloth leftCloth;
     public Cloth rightCloth;
+    public Vector3 tutorialTextOffset;
 
     GameObject tutorialTextClone;
 

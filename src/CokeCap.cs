@@ -188,7 +188,7 @@ public class CokeCap : MonoBehaviour {
     }
 
     public void UpdateDecelerationSpeed(float delta) {
-        // Not clamped, so after 10 seconds the value goes negative.
-        decelerationSpeed -= decelerationSpeedRate * delta;
+        // Clamped, so the slowdown ends at 0 after 10 seconds.
+        decelerationSpeed = Mathf.Max(0, decelerationSpeed - decelerationSpeedRate * delta);
     }
 }

@@ -4,6 +4,7 @@ using System.Collections;
 public partial class CokeCapStateDead : IState {
 
     private CokeCap cokeCap;
+    private Vector3 fallingTargetPosition;
 
 
     public CokeCapStateDead(CokeCap cokeCap) {

@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class CokeCapStateInvincible : CokeCapStatePlay {
 
     private float startInvincibleTime;
+    private Vector3 halfExtents;
     /// <summary>
     /// Number of rows whose gaps are filled each frame while invincible.
     /// </summary>

@@ -9,6 +9,8 @@ public partial class Cube : MonoBehaviour, IPooledObject {
     public GameObject crackedIceCubeParticle;
     public GameObject tutorialTextPrefab;
     public Animator _animator;
+    public Vector3 size;
+    public Vector3 tutorialTextOffset;
 
     [HideInInspector]
     public bool canSendCreateEvent;
@@ -232,6 +234,7 @@ public partial class Cube : MonoBehaviour, IPooledObject {
         }
         else {
             _animator.SetTrigger("melt");
+            startMelt = true;
             //Wait for the melting animation before deactivating the cube
             Invoke("OnMeltCompleted", 0.5f);
         }

@@ -40,6 +40,7 @@ public partial class CubeController : MonoBehaviour
     private float currentPlatformHeight;
     private bool invincibleModeOn = false;
     private bool isPositionCube;
+    private Vector3 currentPosition;
 
     public static CubeController Instance;
 
@@ -145,7 +146,7 @@ public partial class CubeController : MonoBehaviour
         currentAllowedTimeStayOnCrackedCube = GameController.Instance.gameSetting.allowedTimeStayOnCrackedCube;
     }
 
-    public GameObject InitIceCubePlatform(Vector3 spawnPosition, bool isPositionCube)
+    public GameObject InitIceCubePlatform(Vector3 spawnPosition, bool isPositionCube = false)
     {
         // Reset runs first, so re-initialising does not stack cubes or end lines.
         Reset();
@@ -274,7 +275,7 @@ public partial class CubeController : MonoBehaviour
             {
                 // Exactly one cube per row gets canSendCreateEvent: the first lane that is not
                 // None, or the last lane if all are None.
-                if (!createFlag && (iceCubeType != IceCubeType.None))
+                if (!createFlag && (iceCubeType != IceCubeType.NONE))
                 {
                     currentCube.canSendCreateEvent = true;
                     createFlag = true;

@@ -6,7 +6,8 @@ public enum DifficultyLevel
 {
     EASY,
     MEDIUM,
-    HARD
+    HARD,
+    TUTORIAL
 };
 /// <summary>
 /// Works through the settings in array order. Each one applies while elapsed time is in

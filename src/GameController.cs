@@ -248,6 +248,7 @@ public class GameController : MonoBehaviour
     public void UpdateGameSpeed()
     {
         CubeController.Instance.UpdateSpeed();
+        CokeCapController.Instance.UpdateSpeed();
     }
 
     public float GetSpeedIncreasedSinceStart()

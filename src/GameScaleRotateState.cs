@@ -4,6 +4,8 @@ public partial class GameScaleRotateState : IState {
 
     float startTime;
 
+    Vector3 spawnPosition;
+
     bool isFaceToCamera = false;
 
     GameObject cubePlatform;

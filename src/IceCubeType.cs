@@ -1,0 +1,8 @@
+public enum IceCubeType
+{
+    NONE,
+    NORMAL,
+    CRACK,
+    BOOSTER_BUBBLE,
+    BOOSTER_ORANGE
+}

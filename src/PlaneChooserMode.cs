@@ -1,0 +1,5 @@
+public enum PlaneChooserMode
+{
+    TAP,
+    AIM
+}
