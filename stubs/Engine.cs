@@ -234,14 +234,9 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = Time.timeScale / 60f;
             Time.time += Time.deltaTime;
-            foreach (var mb in Behaviours().Where(b => !b.started).ToArray())
-            {
-                if (!mb.live || mb.gameObject.dying) continue;
-                mb.started = true;
-                var r = Call(mb, Method(mb.GetType(), "Start", 0), null);
-                if (r is IEnumerator e) mb.StartCoroutine(e);
-            }
+            Starts();
             Physics.Triggers();
+            Starts();
             Message("Update");
             foreach (var c in coroutines.ToArray())
                 if (!c.done && frame >= c.wakeFrame && Time.time >= c.wakeTime) Step(c);
@@ -254,6 +249,18 @@ namespace UnityEngine
             Message("LateUpdate");
             Input.EndFrame();
             EndOfFrame();
+        }
+
+        /// <summary>Start for every behaviour that became active since the last call.</summary>
+        static void Starts()
+        {
+            foreach (var mb in Behaviours().Where(b => !b.started).ToArray())
+            {
+                if (!mb.live || mb.gameObject.dying) continue;
+                mb.started = true;
+                var r = Call(mb, Method(mb.GetType(), "Start", 0), null);
+                if (r is IEnumerator e) mb.StartCoroutine(e);
+            }
         }
 
         internal static void EndOfFrame()
