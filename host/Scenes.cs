@@ -246,6 +246,7 @@ public static class Scenes
         ui.tutorialUI = tutorial;
         Fill(ui, canvas);
         ui.errorPopupUI.SetActive(false);
+        ui.noPlaneWarningPopupUI.SetActive(false);
         ui.arSettingErrorPopup.panel.SetActive(false);
         ui.exitGamePopupPanel.SetActive(false);
         Btn(ui.exitGamePopupPanel, "GameUIController.PressExitYes");
