@@ -20,6 +20,8 @@ public class PlacementTests
         Assert.Equal(-2, Planes()[0].transform.localPosition.y);
         Do("plane remove p2", "wait 29");
         Assert.Single(Planes());
+        Do("plane update p1 0 -3 2 2 3");
+        Assert.Equal(-3, Planes()[0].transform.localPosition.y);
         Assert.False(Shown("noPlaneWarningPopupUI"));
         Do("wait 2");
         Assert.True(Shown("noPlaneWarningPopupUI"));
