@@ -34,6 +34,8 @@ static class Driver
     public static string Text(string name) { return Find(name).GetComponent<Text>().text; }
     public static bool Shown(string name) { return Find(name) != null; }
     public static CokeCap Cap() { return Get<CokeCap>(); }
+    public static GameController Game() { return GameController.Instance; }
+    public static Cube[] Cubes() { return CubeController.Instance.GetParentObject().GetComponentsInChildren<Cube>(); }
 
     /// <summary>Every pattern, the one for placement aside, gets these rows (see Scenes.Pattern).</summary>
     public static void Board(string rows)

@@ -6,9 +6,6 @@ using static Driver;
 
 public class PlayTests
 {
-    static GameController Game() { return GameController.Instance; }
-    static Cube[] Cubes() { return CubeController.Instance.GetParentObject().GetComponentsInChildren<Cube>(); }
-
     [Fact]
     public void CountdownShowsThreeTwoOneThenPlays()
     {

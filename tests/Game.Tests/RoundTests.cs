@@ -5,9 +5,6 @@ using static Driver;
 
 public class RoundTests
 {
-    static GameController Game() { return GameController.Instance; }
-    static Cube[] Cubes() { return CubeController.Instance.GetParentObject().GetComponentsInChildren<Cube>(); }
-
     [Fact]
     public void OrangeMakesTheCapInvincibleForItsDuration()
     {

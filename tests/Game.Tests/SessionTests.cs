@@ -6,7 +6,6 @@ using static Driver;
 
 public class SessionTests
 {
-    static GameController Game() { return GameController.Instance; }
     const string Deadly = "nnn nbn n_n nnn nnn nnn nnn nnn nnn nnn";
 
     static void GameOver()
@@ -65,19 +64,15 @@ public class SessionTests
         Do("wait 3.6");
         Assert.Equal(2, Game().remainingLife);
         Do("wait 0.5");
-        Assert.Equal("SWIPE RIGHT", Text("description"));
-        Do("swipe right");
-        Assert.Equal("GOOD!", Text("feedbackText"));
-        Do("wait 2");
-        Assert.Equal("SWIPE LEFT", Text("description"));
-        Do("swipe left");
-        Assert.Equal("NICE!", Text("feedbackText"));
-        Do("wait 2");
-        Assert.Equal("SWIPE UP TO JUMP", Text("description"));
-        Do("swipe up");
-        Assert.Equal("NICE\nJUMP", Text("feedbackText"));
+        foreach (var (prompt, swipe, praise) in new[] { ("SWIPE RIGHT", "right", "GOOD!"), ("SWIPE LEFT", "left", "NICE!"), ("SWIPE UP TO JUMP", "up", "NICE\nJUMP") })
+        {
+            Assert.Equal(prompt, Text("description"));
+            Do("swipe " + swipe);
+            Assert.Equal(praise, Text("feedbackText"));
+            Do("wait 2");
+        }
         Assert.True(PatternPooler.Instance.IsTutorialMode);
-        Do("wait 6.2");
+        Do("wait 4.2");
         Assert.True(Said("log: ReachCheckPoint"));
         Assert.Equal(3, Game().remainingLife);
         Assert.Equal(1, PlayerPrefs.GetInt("isTutorialPlayed"));
