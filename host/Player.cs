@@ -117,7 +117,8 @@ public static class Player
         if (!Scenes.buttons.TryGetValue(handler, out button) || button == null) return "no button is wired to " + handler;
         if (!button.activeInHierarchy) return handler + " is not on the screen";
         var name = handler.Split('.');
-        var target = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).First(c => c.GetType().Name == name[0]);
+        var target = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == name[0]);
+        if (target == null) return "no " + name[0] + " in the scene";
         var method = target.GetType().GetMethods().Where(m => m.Name == name[1])
             .OrderBy(m => m.GetParameters().Length == (arg == null ? 0 : 1) ? 0 : 1).First();
         var parameters = method.GetParameters();

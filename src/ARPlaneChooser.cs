@@ -107,6 +107,7 @@ public class ARPlaneChooser : ARBase {
 
 		planeObject.transform.localPosition = plane.center;
 		planeObject.transform.localRotation = plane.rotation;
+		plainOriginalScale = new Vector3 (plane.extents.x, 1f, plane.extents.y);
 		if (singlePlane) {
 			planeObject.transform.localScale =
 				new Vector3 (plane.extents.x * singlePlaneScaleBump, 1f, plane.extents.x * singlePlaneScaleBump);

@@ -16,8 +16,9 @@ public class PlacementTests
         Do("plane add p1 0 -1 2 2 3", "plane add p2 1 -1 4 1 1");
         Assert.Equal(2, Planes().Length);
         Assert.Equal(new Vector3(2, 1, 3), Planes()[0].transform.localScale);
-        Do("plane update p1 0 -2 2 2 3");
+        Do("plane update p1 0 -2 2 4 5");
         Assert.Equal(-2, Planes()[0].transform.localPosition.y);
+        Assert.Equal(new Vector3(4, 1, 5), Planes()[0].transform.localScale);
         Do("plane remove p2", "wait 29");
         Assert.Single(Planes());
         Do("plane update p1 0 -3 2 2 3");
