@@ -235,6 +235,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Starts();
             Physics.Triggers();
+            // Objects taken from a pool by a trigger message start now and move in this Update.
             Starts();
             Message("Update");
             foreach (var c in coroutines.ToArray())
