@@ -164,7 +164,7 @@ public static class Scenes
         game.ARModeOn = ar;
 
         var text = Go("TutorialText");
-        Set(text.AddComponent<PropTutorialTextUI>(), "text", Add<Text>("text", text.transform));
+        text.AddComponent<PropTutorialTextUI>().text = Add<Text>("text", text.transform);
         Engine.Prefab(text);
 
         var cubes = Add<CubeController>("CubeController");
