@@ -76,20 +76,18 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string name;
-        public bool IsName(string stateName) { return name == stateName; }
+        public bool IsName(string stateName) { return false; }
     }
 
-    /// <summary>No animation engine: remembers its parameters and the state it is told it is in.</summary>
+    /// <summary>No animation engine: remembers its parameters; it is in no named state.</summary>
     public class Animator : Behaviour
     {
         public float speed = 1;
-        public string state = "";
         public Dictionary<string, object> values = new Dictionary<string, object>();
         public void SetTrigger(string name) { values[name] = true; }
         public void SetBool(string name, bool value) { values[name] = value; }
         public void SetFloat(string name, float value) { values[name] = value; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { name = state }; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 
     public struct Keyframe

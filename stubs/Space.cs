@@ -204,17 +204,15 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
-
         public static Camera main
         {
             get { return Engine.objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
         }
 
-        /// <summary>Pinhole projection through the centre of the screen.</summary>
+        /// <summary>Pinhole projection through the centre of the screen, 60° high.</summary>
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            float t = (float)Math.Tan(fieldOfView * Math.PI / 360);
+            float t = (float)Math.Tan(Math.PI / 6);
             var d = new Vector3((2 * pos.x / Screen.width - 1) * t * Screen.width / Screen.height, (2 * pos.y / Screen.height - 1) * t, 1);
             return new Ray(transform.position, transform.rotation * d);
         }

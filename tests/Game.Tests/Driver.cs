@@ -27,7 +27,6 @@ static class Driver
 
     public static bool Said(string line) { return Engine.output.Contains(line); }
     public static int Count(string line) { return Engine.output.Count(l => l == line); }
-    public static void Forget() { Engine.output.Clear(); }
 
     public static T Get<T>() { return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).FirstOrDefault(); }
     public static GameObject Find(string name) { return GameObject.Find(name); }
