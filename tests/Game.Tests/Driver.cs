@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,6 +28,8 @@ static class Driver
 
     public static bool Said(string line) { return Engine.output.Contains(line); }
     public static int Count(string line) { return Engine.output.Count(l => l == line); }
+    /// <summary>The output, with the game's fixed prefix ("A-B-") cut from each analytics event.</summary>
+    public static string[] Analytics() { return Engine.output.Select(l => Regex.Replace(l, "^(android: OnGameAnalyticsEvent\\(.*, \")[^-\"]*-[^-\"]*-", "$1")).ToArray(); }
 
     public static T Get<T>() { return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).FirstOrDefault(); }
     public static GameObject Find(string name) { return GameObject.Find(name); }

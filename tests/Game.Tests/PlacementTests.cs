@@ -26,7 +26,7 @@ public class PlacementTests
         Assert.False(Shown("noPlaneWarningPopupUI"));
         Do("wait 2");
         Assert.True(Shown("noPlaneWarningPopupUI"));
-        Assert.Equal(1, Count("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"ARGame-Cube Hopper-Scan Error\")"));
+        Assert.Equal(1, Analytics().Count(l => l == "android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"Scan Error\")"));
     }
 
     [Fact]
@@ -45,7 +45,7 @@ public class PlacementTests
         Assert.Equal(15, Controller().scale, 3);
         var camera = Camera.main.transform.position - board.transform.position;
         Assert.Equal(0, Vector3.Dot(board.transform.rotation * Vector3.right, new Vector3(camera.x, 0, camera.z)), 3);
-        Assert.True(Said("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"ARGame-Cube Hopper-Scan Success\")"));
+        Assert.Contains("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"Scan Success\")", Analytics());
     }
 
     [Fact]

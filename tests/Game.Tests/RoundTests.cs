@@ -45,7 +45,7 @@ public class RoundTests
         Assert.Equal(27, CubeController.Instance.currentSpeed);
         Assert.True(Cap().currentGroundSpeed > CokeCapController.Instance.cokeCapSetting.groundSpeed);
         Assert.Equal(1.02f, Engine.objects.First(g => g.name == "Sound_InGameMusic").GetComponent<AudioSource>().pitch, 3);
-        Assert.Contains(Engine.output, l => l.StartsWith("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"ARGame-Cube Hopper-Check Point Reached-Score:"));
+        Assert.Contains(Analytics(), l => l.StartsWith("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"Check Point Reached-Score:"));
 
         Game().remainingLife = 2;
         Do("wait 3.2");

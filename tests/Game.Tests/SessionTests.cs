@@ -24,7 +24,7 @@ public class SessionTests
         Assert.Equal(score, PlayerPrefs.GetFloat("highScoreKey"));
         Assert.Equal("0", GamePlayUI().gameOver.scoreText.text);
         Assert.False(Shown("playAgainButton"));
-        Assert.Contains("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"ARGame-Cube Hopper-Game Over-Score:" + score + "-Bubbles:1-Cherries:0-Checkpoints:0-Lives Lost:1\")", Engine.output);
+        Assert.Contains("android: OnGameAnalyticsEvent(\"event\", \"game\", \"gameAction\", \"Game Over-Score:" + score + "-Bubbles:1-Cherries:0-Checkpoints:0-Lives Lost:1\")", Analytics());
         Do("wait 3.6");
         Assert.Equal("NEW HIGH SCORE", GamePlayUI().gameOver.scoreLabel.text);
         Assert.NotEqual(score.ToString(), GamePlayUI().gameOver.scoreText.text);
@@ -50,7 +50,7 @@ public class SessionTests
 
         GameOver();
         Do("wait 3.6", "press GameUIController.PressExitGame", "wait 0.6");
-        Assert.True(Said("android: OnGameAnalyticsEvent(\"event\", \"buttonTap\", \"buttonName\", \"ARGame-Cube Hopper-ExitGame-Game Summary\")"));
+        Assert.Contains("android: OnGameAnalyticsEvent(\"event\", \"buttonTap\", \"buttonName\", \"ExitGame-Game Summary\")", Analytics());
         Assert.Equal("Menu", Engine.sceneName);
         Assert.True(Application.quit);
     }

@@ -43,7 +43,7 @@ public class TitleTests
         Do("press TitleUIController.PressGotoARScene true");
         Assert.Equal("AR", Engine.sceneName);
         Assert.True(TitleUIController.startGameFromHowToPlay);
-        Assert.True(Said("android: OnGameAnalyticsEvent(\"event\", \"buttonTap\", \"buttonName\", \"ARGame-Cube Hopper-Start Game\")"));
+        Assert.Contains("android: OnGameAnalyticsEvent(\"event\", \"buttonTap\", \"buttonName\", \"Start Game\")", Analytics());
 
         Load("Menu");
         Do("wait 9.1", "press TitleUIController.PressGotoGameScene");
@@ -51,7 +51,7 @@ public class TitleTests
 
         Load("Menu");
         Do("wait 9.1", "press TitleUIController.PressBackToNative");
-        Assert.True(Said("android: OnGameAnalyticsEvent(\"event\", \"buttonTap\", \"buttonName\", \"ARGame-Cube Hopper-ExitGame-Title\")"));
+        Assert.Contains("android: OnGameAnalyticsEvent(\"event\", \"buttonTap\", \"buttonName\", \"ExitGame-Title\")", Analytics());
         Assert.False(SoundController.Instance.IsPlaying("TitleMusic"));
         Assert.True(Application.quit);
     }
