@@ -1,6 +1,7 @@
 // The start's input and screen: each command is something a player, the AR device or the host app
 // does, and runs frames; "show" prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -13,21 +14,30 @@ using UnityEngine.UI;
 public static class Player
 {
     public const string Commands = "wait S | swipe left|right|up|down | pinch in|out | drag DX | tap X Y | press Type.Method [arg] | "
-        + "toggle NAME | back | background | foreground | plane add|update|remove ID X Y Z W D | send OBJECT METHOD [ARG] | show | quit";
+        + "toggle NAME | back | background | foreground | plane add|update|remove ID X Y Z W D | camera W H ANGLE [mirrored] | send OBJECT METHOD [ARG] | show | quit";
 
     static readonly Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+    static int loadedFrame;
 
     /// <summary>A fresh engine with the named scene loaded and its first frame run.</summary>
     public static void Load(string scene, bool aim = false)
     {
         Scenes.aim = aim;
-        Engine.sceneBuilder = Scenes.Build;
+        Engine.sceneBuilder = name => { Scenes.Build(name); loadedFrame = Engine.frame; };
         Engine.Reset(scene);
         Engine.Frame();
     }
 
     /// <summary>Runs one command; returns what it prints besides the engine's own lines.</summary>
     public static string Do(string line)
+    {
+        var answer = Command(line);
+        // A scene loaded at the end of the command's last frame is first seen after its own first frame.
+        if (loadedFrame == Engine.frame && !Application.quit) Engine.Frame();
+        return answer;
+    }
+
+    static string Command(string line)
     {
         var w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return null;
@@ -46,6 +56,7 @@ public static class Player
                 case "background":
                 case "foreground": Engine.Message("OnApplicationPause", w[0] == "background"); Engine.Frame(); return null;
                 case "plane": Plane(w); return null;
+                case "camera": return Feed(w);
                 case "send": return Send(line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries));
                 case "show": return Show();
             }
@@ -156,6 +167,19 @@ public static class Player
         Engine.Frame();
     }
 
+    /// <summary>The device camera reports its feed: size, rotation and mirroring.</summary>
+    static string Feed(string[] w)
+    {
+        var background = Engine.sceneName == "Game" ? GameObject.Find("Background") : null;
+        if (background == null) return "no camera feed in this scene: it is the Game scene's background";
+        int width = (int)Number(w[1]), height = (int)Number(w[2]), angle = (int)Number(w[3]);
+        bool mirrored = w.Length > 4 && (w[4] == "mirrored" ? true : throw new FormatException());
+        var feed = (WebCamTexture)background.GetComponent<RawImage>().texture;
+        feed.width = width; feed.height = height; feed.videoRotationAngle = angle; feed.videoVerticallyMirrored = mirrored;
+        Engine.Frame();
+        return null;
+    }
+
     static string Send(string[] w)
     {
         var g = GameObject.Find(w[1]);
@@ -169,7 +193,7 @@ public static class Player
     public static string Show()
     {
         var s = new StringBuilder();
-        s.AppendLine(string.Format(CultureInfo.InvariantCulture, "scene {0}, time {1:0.00} s, time scale {2}", Engine.sceneName, Time.time, Time.timeScale));
+        s.AppendLine(Format("scene {0}, time {1:0.00} s, time scale {2}", Engine.sceneName, Time.time, Time.timeScale));
         var canvas = GameObject.Find("Canvas");
         if (canvas != null) foreach (Transform t in canvas.transform) Ui(t, 1, s);
         var platform = CubeController.Instance == null ? null : CubeController.Instance.GetParentObject();
@@ -190,10 +214,57 @@ public static class Player
             if (cap != null)
                 s.AppendLine("cap: lane " + cap.curPositionIndex + ", " + (cap.isGround ? "on the ground" : "in the air") + ", " + cap.GetCurrentState().GetType().Name);
         }
+        var live = Engine.objects.Where(g => g.activeInHierarchy).ToArray();
+        foreach (var text in live.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "" && !UnderCanvas(t.transform)))
+            s.AppendLine("in the world: \"" + text.text + "\"");
+        var background = live.Select(g => g.GetComponent<CameraAsBackground>()).FirstOrDefault(b => b != null);
+        if (background != null)
+            s.AppendLine(Format("background: aspect {0:0.00}, {1}, turn {2:0}", background.GetComponent<AspectRatioFitter>().aspectRatio,
+                background.transform.localScale.y < 0 ? "flipped" : "not flipped", background.transform.localEulerAngles.z));
+        World(live, s);
         var sound = SoundController.Instance;
         if (sound != null && sound.masterMixser.snapshot != null)
             s.AppendLine("mixer: " + sound.masterMixser.snapshot.name + " snapshot, " + string.Join(", ", sound.masterMixser.volumes.Select(v => v.Key + " " + v.Value)));
         return s.ToString().TrimEnd();
+    }
+
+    static string Format(string format, params object[] args) { return string.Format(CultureInfo.InvariantCulture, format, args); }
+
+    static bool UnderCanvas(Transform t)
+    {
+        for (; t != null; t = t.parent) if (t.name == "Canvas") return true;
+        return false;
+    }
+
+    /// <summary>The AR planes and the board's placement, the props that move, and the music playing.</summary>
+    static void World(GameObject[] live, StringBuilder s)
+    {
+        var chooser = live.Select(g => g.GetComponent<ARPlaneChooser>()).FirstOrDefault(c => c != null);
+        var planes = chooser == null ? null : (Dictionary<string, GameObject>)typeof(ARPlaneChooser)
+            .GetField("m_Planes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chooser);
+        if (planes != null)
+            foreach (var p in planes.Where(p => p.Value != null))
+            {
+                Vector3 at = p.Value.transform.localPosition, size = p.Value.transform.localScale;
+                s.AppendLine(Format("plane {0}: centre {1:0.##} {2:0.##} {3:0.##}, size {4:0.##} x {5:0.##}", p.Key, at.x, at.y, at.z, size.x, size.z));
+            }
+        var ar = live.Select(g => g.GetComponent<ARController>()).FirstOrDefault(c => c != null);
+        var board = CubeController.Instance == null ? null : CubeController.Instance.GetParentObject();
+        if (ar != null && board != null)
+            s.AppendLine(Format("placement: scale {0:0.###}, turn {1:0.#} degrees, height {2:0.##}, at {3:0.##} {4:0.##}",
+                ar.scale, ar.rotation.eulerAngles.y, board.transform.position.y, board.transform.position.x, board.transform.position.z));
+        foreach (var g in live)
+        {
+            var t = g.transform;
+            if (g.GetComponent<Floater>() != null) s.AppendLine(Format("{0}: height {1:0.00}", g.name, t.localPosition.y));
+            if (g.GetComponent<RotateAndScale>() != null)
+                s.AppendLine(Format("{0}: turn {1:0} degrees, scale {2:0.00} {3:0.00} {4:0.00}", g.name, t.localEulerAngles.y, t.localScale.x, t.localScale.y, t.localScale.z));
+            if (g.GetComponent<Rotater>() != null) s.AppendLine(Format("{0}: turn {1:0} degrees", g.name, t.localEulerAngles.y));
+            if (g.GetComponent<FakeShadow>() != null && g.GetComponent<Renderer>() != null)
+                s.AppendLine(Format("{0}: tint alpha {1:0.00}", g.name, g.GetComponent<Renderer>().material.color.a));
+        }
+        var music = live.Select(g => g.GetComponent<AudioSource>()).Where(a => a != null && a.loop && a.isPlaying).ToArray();
+        s.AppendLine(music.Length == 0 ? "music: none" : "music: " + string.Join(", ", music.Select(a => Format("{0} pitch {1:0.00}", a.clip.name, a.pitch))));
     }
 
     static char Cell(Cube cube)
