@@ -170,7 +170,7 @@ public static class Player
     /// <summary>The device camera reports its feed: size, rotation and mirroring.</summary>
     static string Feed(string[] w)
     {
-        var background = Engine.sceneName == "Game" ? GameObject.Find("Background") : null;
+        var background = GameObject.Find("Background");
         if (background == null) return "no camera feed in this scene: it is the Game scene's background";
         int width = (int)Number(w[1]), height = (int)Number(w[2]), angle = (int)Number(w[3]);
         bool mirrored = w.Length > 4 && (w[4] == "mirrored" ? true : throw new FormatException());
@@ -215,13 +215,14 @@ public static class Player
                 s.AppendLine("cap: lane " + cap.curPositionIndex + ", " + (cap.isGround ? "on the ground" : "in the air") + ", " + cap.GetCurrentState().GetType().Name);
         }
         var live = Engine.objects.Where(g => g.activeInHierarchy).ToArray();
-        foreach (var text in live.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "" && !UnderCanvas(t.transform)))
+        var ui = canvas == null ? new Text[0] : canvas.GetComponentsInChildren<Text>();
+        foreach (var text in live.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "" && !ui.Contains(t)))
             s.AppendLine("in the world: \"" + text.text + "\"");
         var background = live.Select(g => g.GetComponent<CameraAsBackground>()).FirstOrDefault(b => b != null);
         if (background != null)
             s.AppendLine(Format("background: aspect {0:0.00}, {1}, turn {2:0}", background.GetComponent<AspectRatioFitter>().aspectRatio,
                 background.transform.localScale.y < 0 ? "flipped" : "not flipped", background.transform.localEulerAngles.z));
-        World(live, s);
+        World(live, platform, s);
         var sound = SoundController.Instance;
         if (sound != null && sound.masterMixser.snapshot != null)
             s.AppendLine("mixer: " + sound.masterMixser.snapshot.name + " snapshot, " + string.Join(", ", sound.masterMixser.volumes.Select(v => v.Key + " " + v.Value)));
@@ -230,14 +231,8 @@ public static class Player
 
     static string Format(string format, params object[] args) { return string.Format(CultureInfo.InvariantCulture, format, args); }
 
-    static bool UnderCanvas(Transform t)
-    {
-        for (; t != null; t = t.parent) if (t.name == "Canvas") return true;
-        return false;
-    }
-
     /// <summary>The AR planes and the board's placement, the props that move, and the music playing.</summary>
-    static void World(GameObject[] live, StringBuilder s)
+    static void World(GameObject[] live, GameObject board, StringBuilder s)
     {
         var chooser = live.Select(g => g.GetComponent<ARPlaneChooser>()).FirstOrDefault(c => c != null);
         var planes = chooser == null ? null : (Dictionary<string, GameObject>)typeof(ARPlaneChooser)
@@ -249,7 +244,6 @@ public static class Player
                 s.AppendLine(Format("plane {0}: centre {1:0.##} {2:0.##} {3:0.##}, size {4:0.##} x {5:0.##}", p.Key, at.x, at.y, at.z, size.x, size.z));
             }
         var ar = live.Select(g => g.GetComponent<ARController>()).FirstOrDefault(c => c != null);
-        var board = CubeController.Instance == null ? null : CubeController.Instance.GetParentObject();
         if (ar != null && board != null)
             s.AppendLine(Format("placement: scale {0:0.###}, turn {1:0.#} degrees, height {2:0.##}, at {3:0.##} {4:0.##}",
                 ar.scale, ar.rotation.eulerAngles.y, board.transform.position.y, board.transform.position.x, board.transform.position.z));
