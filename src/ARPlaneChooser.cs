@@ -86,13 +86,11 @@ public class ARPlaneChooser : ARBase {
 		}
 		planeObject.transform.localPosition = plane.center;
 		planeObject.transform.localRotation = plane.rotation;
-		// Raw extents for the most recent plane; the tap and aim selection read this to get
-		// minPlaneDimension.
 		plainOriginalScale = new Vector3 (plane.extents.x, 1f, plane.extents.y);
 
 		if (singlePlane) {
 			planeObject.transform.localScale =
-				new Vector3 (plane.extents.x * singlePlaneScaleBump, 1f, plane.extents.x * singlePlaneScaleBump);
+				new Vector3 (plane.extents.x * singlePlaneScaleBump, 1f, plane.extents.y * singlePlaneScaleBump);
 		} else {
 			planeObject.transform.localScale = plainOriginalScale;	
 		}
@@ -110,7 +108,7 @@ public class ARPlaneChooser : ARBase {
 		plainOriginalScale = new Vector3 (plane.extents.x, 1f, plane.extents.y);
 		if (singlePlane) {
 			planeObject.transform.localScale =
-				new Vector3 (plane.extents.x * singlePlaneScaleBump, 1f, plane.extents.x * singlePlaneScaleBump);
+				new Vector3 (plane.extents.x * singlePlaneScaleBump, 1f, plane.extents.y * singlePlaneScaleBump);
 		} else {
 			planeObject.transform.localScale = plainOriginalScale;	
 		}
@@ -167,7 +165,7 @@ public class ARPlaneChooser : ARBase {
 					// The hit collider belongs to a child of the plane object, so the pose is read
 					// from its parent.
 					Transform planeTransform = hit.collider.transform.parent;
-					Vector3 scale = plainOriginalScale;
+					Vector3 scale = planeTransform.localScale;
 					Vector2 dimension = new Vector2 (scale.x, scale.z);
 
 					minPlaneDimension = Mathf.Min (dimension.x, dimension.y);
@@ -197,7 +195,7 @@ public class ARPlaneChooser : ARBase {
 				isAimToPosition = true;
 				arController = GetFirstEnabledControllerInChildren ();	
 				Transform planeTransform = hit.collider.transform.parent;
-				Vector3 scale = plainOriginalScale;
+				Vector3 scale = planeTransform.localScale;
 				Vector2 dimension = new Vector2 (scale.x, scale.z);
 
 				minPlaneDimension = Mathf.Min (dimension.x, dimension.y);

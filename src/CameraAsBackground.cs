@@ -39,4 +39,9 @@ public class CameraAsBackground : MonoBehaviour
         image.rectTransform.localEulerAngles = new Vector3(0, 0, orient);
 
     }
+
+    void OnDestroy()
+    {
+        camTexture.Stop();
+    }
 }

@@ -275,7 +275,8 @@ public partial class Cube : MonoBehaviour, IPooledObject {
 
     private void Reset() {
         //Detach and hide all children except the NextGameObject, fill particle, model and fake shadow
-        foreach (Transform childTransform in transform) {
+        for (int i = transform.childCount - 1; i >= 0; i--) {
+            Transform childTransform = transform.GetChild(i);
             if(childTransform != null) {
                 if(childTransform.name != "NextGameObject" 
                     && childTransform.name != fillParticleName

@@ -138,6 +138,8 @@ public partial class CubeController : MonoBehaviour
         {
             // Null lanes make CreateNewRow place a fresh first cube and new move targets.
             cubesInLastColumn[i] = null;
+            if (cokeCapMoveTargetObjects[i] != null)
+                Destroy(cokeCapMoveTargetObjects[i]);
         }
         cubeCount = 0;
 
@@ -174,7 +176,7 @@ public partial class CubeController : MonoBehaviour
         parentIceCubes.transform.localScale = Vector3.one;
 
         endLineObject = Instantiate(endLineObjectPrefab) as GameObject;
-        endLineObject.transform.position = new Vector3(-cubeWidth + cubeWidth / 2, cubeHeight + spawnheight, (-cubeLength) * 2);
+        endLineObject.transform.position = parentIceCubes.transform.position + new Vector3(-cubeWidth + cubeWidth / 2, cubeHeight, (-cubeLength) * 2);
         endLineObject.transform.SetParent(parentIceCubes.transform);
 
         if (rotatingIndicator != null)
@@ -243,11 +245,11 @@ public partial class CubeController : MonoBehaviour
             {
                 // Lane centres: 3 lanes of width 1 give x = -1, 0 and 1.
                 float xPosition = -(cubePlatformWidth / 2) + j * cubeWidth + cubeWidth / 2;
-                float yPosition = cubeHeight + spawnheight;
+                float yPosition = cubeHeight;
                 // With 6 rows of length 1, spawnOnCenter starts at z = -3; otherwise at -1.
                 float zPosition = spawnOnCenter ? -cubePlatformLength / 2 : -cubeLength;
 
-                GameObject tempGameObject = ObjectPooler.Instance.SpawnFromPool("Cube", new Vector3(xPosition, yPosition, zPosition), Quaternion.identity);
+                GameObject tempGameObject = ObjectPooler.Instance.SpawnFromPool("Cube", parentIceCubes.transform.position + new Vector3(xPosition, yPosition, zPosition), Quaternion.identity);
                 cubesInLastColumn[j] = tempGameObject;
 
                 tempGameObject.transform.SetParent(parentIceCubes.transform);

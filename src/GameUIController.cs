@@ -182,7 +182,8 @@ public class GameUIController : MonoBehaviour
     /// </summary>
     public void ShowExitGamePopup()
     {
-        previousTimeScale = Time.timeScale;
+        if (!exitGamePopupPanel.activeSelf)
+            previousTimeScale = Time.timeScale;
         Time.timeScale = 0;
         exitGamePopupPanel.SetActive(true);
     }
@@ -196,8 +197,6 @@ public class GameUIController : MonoBehaviour
 
     public void PressExitNo()
     {
-        // If the prompt was opened twice without closing, previousTimeScale already holds 0 and
-        // the game stays frozen.
         Time.timeScale = previousTimeScale;
         exitGamePopupPanel.SetActive(false);
     }

@@ -4,6 +4,7 @@ using System.Collections;
 public class GameUseLifeState : IState
 {
     int NumRowFill = 3;
+    Coroutine useExtraLifeCoroutine;
 
     public GameUseLifeState() {
     }
@@ -17,7 +18,7 @@ public class GameUseLifeState : IState
 
         GameUIController.Instance.SetUseLiftUI();
 
-        GameController.Instance.StartCoroutine(UseExtraLifeSequence());
+        useExtraLifeCoroutine = GameController.Instance.StartCoroutine(UseExtraLifeSequence());
 
         // The handler is removed in Exit so that repeated entries don't stack up subscriptions.
         GameController.appResumeEvent += OnResume;
@@ -32,6 +33,7 @@ public class GameUseLifeState : IState
 
     public void Exit() {
         GameController.appResumeEvent -= OnResume;
+        GameController.Instance.StopCoroutine(useExtraLifeCoroutine);
     }
 
 
@@ -41,8 +43,7 @@ public class GameUseLifeState : IState
         GameUIController.Instance.gamePlayUI.Feedback("Get to the checkpoint to\nearn a life", false, 0.8f);
 
 
-        // Play resumes two seconds after Enter, whether or not the state has already been left by
-        // then.
+        // Play resumes two seconds after Enter, unless Exit has stopped this sequence first.
         yield return new WaitForSeconds(2f);
 
         GameController.Instance.Play();

@@ -16,8 +16,8 @@ public class NativeBridge : MonoBehaviour
     {
         // This calls a Java method named OnGameAnalyticsEvent on the current Android activity, so
         // it works only on Android inside a host that defines that method.
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("OnGameAnalyticsEvent", _event, _eventName, _eventType, _eventValue);
     }
 

@@ -91,7 +91,7 @@ public class Swipe : MonoBehaviour
             {                
                 // Any touch that ends without having reached the swipe threshold is reported as a
                 // tap, however long it was held. A cancelled touch gives no tap.
-                if(t.phase == TouchPhase.Ended)
+                if(t.phase == TouchPhase.Ended && isDraging)
                 {
                     tap = true;
                 }

@@ -166,6 +166,7 @@ public class UIGameOverState : IState
         gameOverPannel.scoreText.text = ((int)GameController.Instance.currentScore).ToString("N0");
 
         yield return new WaitForSeconds(0.3f);
+        rollingupSpeed = 0;
         startRollingup = true;
 
         int maxCount = GameController.Instance.collectedOrangeCount;

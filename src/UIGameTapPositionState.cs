@@ -5,13 +5,12 @@ public class UIGameTapPositionState : IState
     private GameUIController gameUIController;
     public UIGameTapPositionState(GameUIController gameUIController)
     {
-        // screenName is set once at construction, not on each Enter.
-        gameUIController.screenName = "GAME PLACEMENT";
         this.gameUIController = gameUIController;
     }
 
     public void Enter()
     {
+        gameUIController.screenName = "GAME PLACEMENT";
         gameUIController.tapToPositionUI.SetActive(true);
     }
 

@@ -361,6 +361,7 @@ namespace UnityEngine
                 if (g.destroyed) continue;
                 g.activeSelf_ = false;
                 Sync(g);
+                foreach (var mb in g.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToArray()) Call(mb, Method(mb.GetType(), "OnDestroy", 0), null);
                 g.destroyed = true;
                 foreach (var c in g.components) c.destroyed = true;
                 objects.Remove(g);

@@ -161,6 +161,7 @@ namespace UnityEngine
         public bool videoVerticallyMirrored, isPlaying;
         public WebCamTexture(int width, int height) { this.width = width; this.height = height; }
         public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public class SerializeField : Attribute { }
@@ -169,7 +170,7 @@ namespace UnityEngine
     public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
     public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string name;
         public AndroidJavaObject(string name) { this.name = name; }
@@ -178,6 +179,7 @@ namespace UnityEngine
         {
             Engine.Report("android: " + methodName + "(" + string.Join(", ", args.Select(a => "\"" + a + "\"")) + ")");
         }
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -17,6 +17,7 @@ namespace UnityEngine
 
         public Transform parent { get { return parent_; } set { SetParent(value); } }
         public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         internal IEnumerable<Transform> Tree() { return new[] { this }.Concat(children.ToArray().SelectMany(c => c.Tree())); }
         internal Transform Root() { return parent_ == null ? this : parent_.Root(); }

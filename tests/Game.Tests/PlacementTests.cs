@@ -33,7 +33,7 @@ public class PlacementTests
     public void TappingAPlaneSpawnsTheBoardFittedAndTurnedToTheCamera()
     {
         Load("AR");
-        Do("wait 1", "plane add p1 0 -1 1.7 2 2", "tap 540 1800");
+        Do("wait 1", "plane add p1 0 -1 1.7 2 2", "plane add p2 3 -1 1.7 0.5 0.5", "tap 540 1800");
         Assert.Null(CubeController.Instance.GetParentObject());
         Do("tap 540 960");
         var board = CubeController.Instance.GetParentObject();

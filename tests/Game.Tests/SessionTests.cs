@@ -30,12 +30,15 @@ public class SessionTests
         Assert.NotEqual(score.ToString(), GamePlayUI().gameOver.scoreText.text);
         Do("wait 2");
         Assert.Equal(score.ToString("N0"), GamePlayUI().gameOver.scoreText.text);
+        Assert.Equal("0x", GamePlayUI().gameOver.collectedBubbleValue.text);
+        Do("wait 3");
         Assert.Equal("1x", GamePlayUI().gameOver.collectedBubbleValue.text);
         Assert.Equal("0x", GamePlayUI().gameOver.collectedOrangeValue.text);
 
         Do("press GamePlayUI.PressRestartGame", "wait 0.1");
         Assert.Equal("3", Text("countDownText"));
         Assert.Equal(3, Game().remainingLife);
+        Assert.Equal(3, Engine.objects.Count(g => g.name.StartsWith("cokeCapMoveTargetObject")));
         Game().remainingLife = 1;
         Do("wait 5.5");
         Assert.Equal("SCORE", GamePlayUI().gameOver.scoreLabel.text);

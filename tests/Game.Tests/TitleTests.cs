@@ -70,6 +70,8 @@ public class TitleTests
         Assert.True(Application.quit);
 
         Playing();
+        Do("back", "back", "press GameUIController.PressExitNo");
+        Assert.Equal(1, Time.timeScale);
         Do("press GamePlayUI.PesssPause", "back");
         Assert.Equal(0, Time.timeScale);
         Do("press GameUIController.PressExitNo");
