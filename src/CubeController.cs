@@ -138,8 +138,7 @@ public partial class CubeController : MonoBehaviour
         {
             // Null lanes make CreateNewRow place a fresh first cube and new move targets.
             cubesInLastColumn[i] = null;
-            if (cokeCapMoveTargetObjects[i] != null)
-                Destroy(cokeCapMoveTargetObjects[i]);
+            Destroy(cokeCapMoveTargetObjects[i]);
         }
         cubeCount = 0;
 
