@@ -88,7 +88,7 @@ public partial class CubeController : MonoBehaviour
 
         cokeCapMoveTargetObjects = new GameObject[3];
 
-        checkPointObject = Instantiate(checkPointPrefab) as GameObject;
+        checkPointObject = Instantiate(checkPointPrefab);
         checkPointObject.SetActive(false);
 
         maxCubeCount = row * column;
@@ -156,7 +156,7 @@ public partial class CubeController : MonoBehaviour
 
         if (this.isPositionCube)
         {
-            rotatingIndicator = Instantiate(rotatingIndicatorPrefab) as GameObject;
+            rotatingIndicator = Instantiate(rotatingIndicatorPrefab);
             rotatingIndicator.transform.position = spawnPosition;
         }
 
@@ -174,7 +174,7 @@ public partial class CubeController : MonoBehaviour
         parentIceCubes.transform.rotation = Quaternion.identity;
         parentIceCubes.transform.localScale = Vector3.one;
 
-        endLineObject = Instantiate(endLineObjectPrefab) as GameObject;
+        endLineObject = Instantiate(endLineObjectPrefab);
         endLineObject.transform.position = parentIceCubes.transform.position + new Vector3(-cubeWidth + cubeWidth / 2, cubeHeight, (-cubeLength) * 2);
         endLineObject.transform.SetParent(parentIceCubes.transform);
 
@@ -346,7 +346,7 @@ public partial class CubeController : MonoBehaviour
     {
 		// Half extents grow with numRow. With 1-unit cubes, numRow 2 gives (6, 2, 2) around the
 		// middle move target.
-		Vector3 halfExtends = (float)numRow * new Vector3(cubeWidth * 3, cubeHeight, cubeLength);
+		Vector3 halfExtends = numRow * new Vector3(cubeWidth * 3, cubeHeight, cubeLength);
         Collider[] colliders = Physics.OverlapBox(cokeCapMoveTargetObjects[1].transform.position, halfExtends, cokeCapMoveTargetObjects[1].transform.rotation);
 
         foreach (var c in colliders)

@@ -182,7 +182,7 @@ public class UIGameOverState : IState
         yield return new WaitForSeconds(0.3f);
         // Rate is scaled from the largest total. For example, 12 oranges, 5 bubbles and 3
         // checkpoints give 12 / 3 = 4.
-        rollingupSpeed = (float)maxCount / 3.0f;
+        rollingupSpeed = maxCount / 3.0f;
         count = 0;
     }
 }
