@@ -27,7 +27,7 @@ public class PatternPooler : MonoBehaviour
     private int tutorialPatternIndex;
     private DifficultyLevel currentDifficultyLevel = DifficultyLevel.EASY;
 
-    IceCubeType[] nextRow = new IceCubeType[3];
+    IceCubeType[] nextRow = new IceCubeType[BoardPattern.column];
 
     bool randomPattern = true;
     // Use this for initialization
@@ -47,7 +47,7 @@ public class PatternPooler : MonoBehaviour
             return;
 
         // A pattern has 10 rows of 3 cells, so the highest index is 29.
-        patternMaxRow = 10;
+        patternMaxRow = BoardPattern.row;
         patternMaxCount = 29;
 
         tutorialPatterns = new List<BoardPattern>();
