@@ -65,8 +65,7 @@ public class GameReadyState : IState
 		if (elapsedTime > delayStartTime) {
 			GameController.Instance.Play();
 		} else {
-			var cowndown = delayStartTime - (int)elapsedTime;
-			GameUIController.Instance.countdown = cowndown;
+			GameUIController.Instance.countdown = delayStartTime - (int)elapsedTime;
 		}
 	}
 
